@@ -1,0 +1,31 @@
+using UnityEngine;
+using System.Collections;
+
+[RequireComponent(typeof (ParticleSystem))]
+public class CFX_AutoDestructShuriken : MonoBehaviour {
+
+	public bool OnlyDeactivate;
+
+	void OnEnable()
+	{
+		StartCoroutine( "CheckIfAlive" );
+	}
+
+	/// <summary>
+	/// Checks every half second and stops once the particle system and its children are no longer
+	/// alive.
+	/// </summary>
+	IEnumerator CheckIfAlive (){
+		while(true) {
+			yield return new WaitForSeconds(0.5f);
+			if(!GetComponent<ParticleSystem>().IsAlive(true)) 
+			{
+				if(OnlyDeactivate)
+					this.gameObject.SetActive(false);
+				else
+					GameObject.Destroy(this.gameObject);
+				break;
+			}	
+		}
+	}
+}
