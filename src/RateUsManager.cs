@@ -257,7 +257,7 @@ public class RateUsManager : MonoBehaviour {
 
     public void facebookUrl()
     {
-        Debug.Log("Check out Instagram");
+        Debug.Log("Check out Facebook");
         Application.OpenURL("https://www.facebook.com/examplestudio");
     }
 
