@@ -14,7 +14,7 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        public const float FrameTime = 1 / 60f;
+        const float FrameTime = 1 / 60f;
         internal static float time;
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<(MonoBehaviour owner, string method, float at)> invokes = new List<(MonoBehaviour, string, float)>();
@@ -157,7 +157,8 @@ namespace UnityEngine
 
         internal static IEnumerable<Collider> Colliders() => Live().SelectMany(g => g.components).OfType<Collider>().Where(c => c.enabled);
 
-        /// <summary>After the frame's moves, a trigger that starts to overlap another collider tells its scripts.</summary>
+        /// <summary>After the frame's moves, a trigger that starts to overlap another collider tells its scripts.
+        /// Overlaps are tested on the world-aligned bounds of the turned boxes.</summary>
         static void Triggers()
         {
             var all = Colliders().ToList();

@@ -129,7 +129,7 @@ namespace UnityEngine
         public Transform GetChild(int index) => children[index];
         public void Rotate(float x, float y, float z) => localRotation = localRotation * Quaternion.Euler(x, y, z);
         public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-        public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
+        internal Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
         internal Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 s = lossyScale, q = Quaternion.Inverse(rotation) * (p - position);
