@@ -163,6 +163,7 @@ public static class GameScene
         var rate = Make("RateUsManager").AddComponent<RateUsManager>();
         rate.NumberOfLevelPlayedToShowRateUs = 2;
         rate.AndroidGameLink = "market://details?id=com.example.game";
+        rate.iOSGameLink = "itms-apps://apps.apple.com/app/id0000000000";
         rate.goldStar = new Sprite();
         rate.grayStar = new Sprite();
         rate.mainPanel = Make("mainPanel", rate.transform, active: false);

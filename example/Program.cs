@@ -32,7 +32,7 @@ public static class Program
                 Engine.Run(seconds);
             else
             {
-                Console.WriteLine("commands: tap | click BUTTON | key Space|A | type TEXTNAME TEXT | wait SECONDS");
+                Console.WriteLine("commands: tap | click BUTTON | key KEYNAME | type TEXTNAME TEXT | wait SECONDS");
                 continue;
             }
             Engine.Run(0.1f);

@@ -50,9 +50,9 @@ public class BallScript : MonoBehaviour
             else
             {
                 AudioManager._AudioInstance.TapSound.Play();
-                // The bounce loop is paused and the ball snapped down onto the platform; the
-                // matching Invoke calls restart it with BallJumping.
-                transform.DOPause();
+                // The bounce loop is killed and the ball snapped down onto the platform; the
+                // matching Invoke calls start it again with BallJumping.
+                transform.DOKill();
                 transform.DOMove(new Vector3(0, -5.2f, -1.7f), 0.02f, false);
                 transform.DOScale(new Vector3(0.65f, 0.65f, 0.65f), 0.01f);
                 pc.RotOff();

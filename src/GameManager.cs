@@ -97,7 +97,8 @@ public class GameManager : MonoBehaviour
     }
     void Update()
     {
-        // Space deletes all saved progress and A completes the level at once.
+        // In the editor only, Space deletes all saved progress and A completes the level at once.
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.Space))
         {
             PlayerPrefs.DeleteAll();
@@ -108,6 +109,7 @@ public class GameManager : MonoBehaviour
             LevelComplete();
             print("LEVEL COMPLETED");
         }
+#endif
         // Eases the slider 5% of the way toward desPlat each frame.
         progressSlider.value = Mathf.Lerp(progressSlider.value, desPlat, 0.05f);
     }

@@ -171,7 +171,7 @@ public class RateUsManager : MonoBehaviour {
 	public void Over3StarClick(){
         Debug.Log("OVER 3 STARS CLICKED");
 
-        Application.OpenURL(AndroidGameLink);
+        Application.OpenURL(Application.platform == RuntimePlatform.IPhonePlayer ? iOSGameLink : AndroidGameLink);
 
 		ratePanel.SetActive (false);
         Invoke("waitForThanks", 1);
@@ -240,7 +240,7 @@ public class RateUsManager : MonoBehaviour {
         {
         Debug.Log("Rate App In Store");
 
-       Application.OpenURL(AndroidGameLink);
+       Application.OpenURL(Application.platform == RuntimePlatform.IPhonePlayer ? iOSGameLink : AndroidGameLink);
 
         }
 

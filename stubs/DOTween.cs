@@ -18,7 +18,6 @@ namespace DG.Tweening
         internal Action<float> apply;
         internal TweenCallback onComplete;
         internal Ease ease;
-        internal bool paused;
 
         public Tween OnComplete(TweenCallback action) { onComplete = action; return this; }
         public Tween SetEase(Ease e) { ease = e; return this; }
@@ -41,7 +40,6 @@ namespace DG.Tweening
             foreach (var t in tweens.ToList())
             {
                 if (t.target is UnityEngine.Object o && !o) { tweens.Remove(t); continue; }
-                if (t.paused) continue;
                 t.apply ??= t.begin();
                 t.elapsed += dt;
                 float k = t.duration <= 0 ? 1 : Math.Min(1, t.elapsed / t.duration);
@@ -80,11 +78,9 @@ namespace DG.Tweening
                 return k => t.localScale = s + strength * (MathF.Sin(Mathf.PI * 2 * vibrato * k) * (fadeOut ? 1 - k : 1));
             });
         }
-        public static int DOPause(this Component target)
+        public static int DOKill(this Component target)
         {
-            var mine = DOTween.tweens.Where(t => t.target == (object)target).ToList();
-            mine.ForEach(t => t.paused = true);
-            return mine.Count;
+            return DOTween.tweens.RemoveAll(t => t.target == (object)target);
         }
         public static Tween DOFade(this Material m, float alpha, float duration)
         {

@@ -46,6 +46,7 @@ public abstract class GameTest : IDisposable
     protected static void Tap() { Engine.Tap(); Engine.Run(0.1f); }
     protected static void Click(string name) { Engine.Click(Array.Find(Object.FindObjectsOfType<Button>(), b => b.gameObject.name == name)); Engine.Run(0.1f); }
     protected static void Key(KeyCode key) { Engine.Press(key); Engine.Run(0.1f); }
+    protected static void CompleteLevel() { gm.LevelComplete(); Engine.Run(0.1f); }
 
     protected static Collider UnderBall()
     {

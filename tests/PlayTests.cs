@@ -107,7 +107,7 @@ public class PlayTests : GameTest
     {
         PlayerPrefs.SetInt("HighScore", 50);
         StartGame();
-        Key(KeyCode.A);
+        CompleteLevel();
         Assert.True(gm.LevComp.activeSelf);
         Assert.Equal(50, PlayerPrefs.GetInt("HighScore"));
     }
@@ -141,15 +141,14 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void KeyACompletesTheLevelAndSpaceDeletesTheProgress()
+    public void SpaceAndAKeysDuringPlayNeitherEraseProgressNorCompleteTheLevel()
     {
         StartGame(4);
         Key(KeyCode.A);
-        Assert.True(gm.LevComp.activeSelf);
-        Assert.Contains("LEVEL COMPLETED", log.ToString());
         Key(KeyCode.Space);
-        Assert.Equal(0, PlayerPrefs.GetInt("Level"));
-        Assert.Equal(0, PlayerPrefs.GetInt("GamePlayed"));
+        Assert.False(gm.LevComp.activeSelf);
+        Assert.Equal(4, PlayerPrefs.GetInt("Level"));
+        Assert.Equal(1, PlayerPrefs.GetInt("GamePlayed"));
     }
 
     [Fact]
@@ -157,7 +156,7 @@ public class PlayTests : GameTest
     {
         PlayerPrefs.SetInt("HighScore", 40);
         StartGame(9);
-        Key(KeyCode.A);
+        CompleteLevel();
         Click("Next");
         PlayerPrefs.FilePath = PlayerPrefs.FilePath;
         Engine.Reset();

@@ -80,7 +80,7 @@ public class ServiceTests : GameTest
     {
         StartGame(level);
         TimedAdsManager.instance.secondsBetweenInterstitials = 0;
-        Key(KeyCode.A);
+        CompleteLevel();
         gm.ReloadButtonShowAds();
         Assert.Equal(0, Count("AD video"));
     }
@@ -239,7 +239,7 @@ public class ServiceTests : GameTest
     public void StartsAndLevelCompletesAreAppEvents()
     {
         StartGame();
-        Key(KeyCode.A);
+        CompleteLevel();
         Click("Next");
         Assert.Equal(2, Count("APP EVENT Games Started"));
         Assert.Equal(1, Count("APP EVENT Levels Completed"));
