@@ -171,13 +171,13 @@ public class BallScript : MonoBehaviour
     {
         AudioManager._AudioInstance.BalBounce.Play();
         // Splash effects take the ball's colour, which ColorSet gives per level.
-        var ins = Instantiate(SplashBubbles, new Vector3(0, -5.61f, -1.7f), Quaternion.Euler(-90f, 0f, 0f)).GetComponent<ParticleSystem>().main;
-        ins.startColor = transform.GetComponent<MeshRenderer>().material.color;
-        GameObject instani = Instantiate(Splash, new Vector3(0f, -5.55f, -1.7f), Quaternion.Euler(90f, 0f, 0f));
-        instani.transform.GetComponent<SpriteRenderer>().color = transform.GetComponent<MeshRenderer>().material.color;
+        var bubbles = Instantiate(SplashBubbles, new Vector3(0, -5.61f, -1.7f), Quaternion.Euler(-90f, 0f, 0f)).GetComponent<ParticleSystem>().main;
+        bubbles.startColor = transform.GetComponent<MeshRenderer>().material.color;
+        GameObject splash = Instantiate(Splash, new Vector3(0f, -5.55f, -1.7f), Quaternion.Euler(90f, 0f, 0f));
+        splash.transform.GetComponent<SpriteRenderer>().color = transform.GetComponent<MeshRenderer>().material.color;
         // The splash is parented to the container's first child so it moves with the current ring.
-        instani.transform.parent = PlatContainer.transform.GetChild(0);
-        instani.transform.localPosition = new Vector3(instani.transform.localPosition.x, 0.25f, instani.transform.localPosition.z);
+        splash.transform.parent = PlatContainer.transform.GetChild(0);
+        splash.transform.localPosition = new Vector3(splash.transform.localPosition.x, 0.25f, splash.transform.localPosition.z);
 
         transform.DOJump(transform.position, jumpHeight, 1, jumpTime, false).OnComplete(BallJumping).SetEase(Ease.InSine);
         if(!Completed)
@@ -194,8 +194,8 @@ public class BallScript : MonoBehaviour
     {
         if(col.gameObject.tag == "PlatformOut")
         {
-            var ins = (Instantiate(gm.ScorePart, new Vector3(-1.5f, -4, -2), Quaternion.identity)).gameObject.transform.GetChild(0).GetComponent<Text>();
-            ins.text = "+ " + PlayerPrefs.GetInt("Level").ToString();
+            var scoreText = Instantiate(gm.ScorePart, new Vector3(-1.5f, -4, -2), Quaternion.identity).transform.GetChild(0).GetComponent<Text>();
+            scoreText.text = "+ " + PlayerPrefs.GetInt("Level").ToString();
             ScoreManager._ScoreInstance.Score = ScoreManager._ScoreInstance.Score + PlayerPrefs.GetInt("Level");
             gm.ScoreSet();
 
