@@ -193,7 +193,7 @@ public class GameManager : MonoBehaviour
     }
     public void LevelComplete()
     {
-        Instantiate(LevelCompleteAnimation, new Vector3(0f, 0f, 0f), Quaternion.Euler(0f, 0f, 0f));
+        Instantiate(LevelCompleteAnimation, Vector3.zero, Quaternion.identity);
         ShowAds();
         InGame.SetActive(false);
 
@@ -243,7 +243,7 @@ public class GameManager : MonoBehaviour
         if (leNo < 6)
         {
             NosOfBall = 3;
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < NosOfBall; i++)
             {
                 NoOfBalls.GetChild(i).gameObject.SetActive(true);
             }
@@ -251,7 +251,7 @@ public class GameManager : MonoBehaviour
         if (leNo > 5 && leNo < 11)
         {
             NosOfBall = 4;
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < NosOfBall; i++)
             {
                 NoOfBalls.GetChild(i).gameObject.SetActive(true);
             }
@@ -259,7 +259,7 @@ public class GameManager : MonoBehaviour
         if (leNo > 10 && leNo < 16)
         {
             NosOfBall = 5;
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < NosOfBall; i++)
             {
                 NoOfBalls.GetChild(i).gameObject.SetActive(true);
             }
@@ -267,7 +267,7 @@ public class GameManager : MonoBehaviour
         if (leNo > 15 && leNo < 21)
         {
             NosOfBall = 6;
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < NosOfBall; i++)
             {
                 NoOfBalls.GetChild(i).gameObject.SetActive(true);
             }
@@ -275,7 +275,7 @@ public class GameManager : MonoBehaviour
         if (leNo > 20)
         {
             NosOfBall = 7;
-            for (int i = 0; i < 7; i++)
+            for (int i = 0; i < NosOfBall; i++)
             {
                 NoOfBalls.GetChild(i).gameObject.SetActive(true);
             }
